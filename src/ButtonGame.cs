@@ -69,6 +69,8 @@ public class ButtonGame : MonoBehaviour
                     else if (nameObjClick == NameButtonInGame.BackHome)
                     {
                         SoundController.instan.PlaySound(TypeOnOffSound.SoundSingle, GetAudioClip.instan.clip_Select);
+                        // Home can come from the pause screen too; the start scene must not start frozen.
+                        Time.timeScale = 1;
                         Application.LoadLevel("StartGame");
                     }
                     else if (nameObjClick == NameButtonInGame.B_Share)

@@ -377,7 +377,7 @@ public class GameController : MonoBehaviour
         //Update Level2, khi hoan thah qua man bat cua thanh diem
         if (x1 < 0)
         {
-            AddScore((int)(-x1) * 100);
+            AddScore((int)(-x1 * 100));
             obj_TimePlay.transform.localScale = new Vector3(0, v3_ScalePlay.y, v3_ScalePlay.z);
         }
         else

@@ -9,6 +9,8 @@ public class PopupController : MonoBehaviour {
 	[HideInInspector]
 	public bool isPopup;
 	private string linkUpdate;
+	private float timeShow;
+	private bool isPress;
 	private RaycastHit hit;
 	void Awake(){
 		if (instan == null) {
@@ -21,6 +23,8 @@ public class PopupController : MonoBehaviour {
 		tex_Popup.text = text;
 		obj_Popup.SetActive (true);
 		isPopup = true;
+		isPress = false;
+		timeShow = Time.realtimeSinceStartup;
 	}
 
 	/// <summary>
@@ -32,10 +36,13 @@ public class PopupController : MonoBehaviour {
 		obj_ButtonUpdate.SetActive (true);
 	}
 
-	// A popup closes on the release of a click on it, so the press was already ignored by every
-	// screen that checks isPopup.
+	// A popup closes on the release of a click pressed after it showed, so that press was already
+	// ignored by every screen that checks isPopup.
 	void Update(){
-		if (isPopup && Input.GetMouseButtonUp (0) && Camera.main != null) {
+		if (Input.GetMouseButtonDown (0)) {
+			isPress = isPopup && Time.realtimeSinceStartup > timeShow;
+		}
+		if (isPress && Input.GetMouseButtonUp (0) && Camera.main != null) {
 			if (Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit)) {
 				if (hit.collider.gameObject == obj_ButtonUpdate) {
 					Application.OpenURL (linkUpdate);

@@ -24,6 +24,7 @@ static class Game
         CopyResources(Path.Combine(AppContext.BaseDirectory, "Data", "Resources"), Path.Combine(Application.dataPath, "Resources"));
         SetStatic(typeof(LoadSprites), "themesIndex1", 3);
         SetStatic(typeof(AdController), "tTestInter", 0f);
+        ButtonGame.isClickButton = true;
         Engine.sceneBuilder = Scenes.Build;
         Engine.LoadScene("Loading");
         Engine.Run(1);
@@ -67,6 +68,12 @@ static class Game
         return null;
     }
 
+    public static T Component<T>() where T : class
+    {
+        foreach (GameObject o in Engine.Objects) if (o.GetComponent<T>() != null) return o.GetComponent<T>();
+        return null;
+    }
+
     public static void Click(GameObject obj)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(obj.transform.position);
@@ -89,6 +96,11 @@ static class Game
             if (f != null) return (T)f.GetValue(target);
         }
         throw new MissingFieldException(field);
+    }
+
+    public static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     public static void SetStatic(Type type, string field, object value)
