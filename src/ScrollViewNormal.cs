@@ -52,7 +52,9 @@ public class ScrollViewNormal : MonoBehaviour {
     public void SetListPosItem()
     {
         // Children are aligned to child 0's y and z and kept in hierarchy order. That order must
-        // run left to right, since index 0 is treated as the left end.
+        // run left to right, since index 0 is treated as the left end. It runs again when pages are
+        // added, so the list is built anew.
+        lisObjItem.Clear();
         float yPos = parentLisObj.transform.GetChild(0).transform.position.y;
         float zPos = parentLisObj.transform.GetChild(0).transform.position.z;
         for (int i = 0; i < parentLisObj.childCount; i++)

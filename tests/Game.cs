@@ -12,23 +12,42 @@ static class Game
     /// <summary>A proxy on a closed port: every request of the game fails at once.</summary>
     public const string Offline = "http://127.0.0.1:9";
 
-    public static void Start(string proxy = Offline, int width = 1280, int height = 720)
+    /// <summary>Starts the game; with a folder, on the saved data and downloads of an earlier run in it.</summary>
+    public static void Start(string proxy = Offline, int width = 1280, int height = 720, string folder = null)
     {
+        folder = folder ?? NewFolder();
         Environment.SetEnvironmentVariable("http_proxy", proxy);
         Screen.width = width;
         Screen.height = height;
         Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tile-tests", Guid.NewGuid().ToString());
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "tile-tests", Guid.NewGuid().ToString(), "Data");
-        Directory.CreateDirectory(Application.dataPath);
-        CopyResources(Path.Combine(AppContext.BaseDirectory, "Data", "Resources"), Path.Combine(Application.dataPath, "Resources"));
+        Application.persistentDataPath = Path.Combine(folder, "Persistent");
+        Application.dataPath = Path.Combine(folder, "Data");
+        if (!Directory.Exists(Application.dataPath)) CopyResources(Path.Combine(AppContext.BaseDirectory, "Data", "Resources"), Path.Combine(Application.dataPath, "Resources"));
         SetStatic(typeof(LoadSprites), "themesIndex1", 3);
         SetStatic(typeof(AdController), "tTestInter", 0f);
         ButtonGame.isClickButton = true;
+        SetStatic(typeof(ButtonGifts), "isShareGift", false);
+        SetStatic(typeof(ButtonGifts), "isDayGift", false);
         Engine.sceneBuilder = Scenes.Build;
         Engine.LoadScene("Loading");
         Engine.Run(1);
     }
+
+    public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "tile-tests", Guid.NewGuid().ToString()); }
+
+    /// <summary>A server stand-in whose ad settings of the game's target are changed by edit.</summary>
+    public static GameServer Server(Action<System.Text.Json.Nodes.JsonObject> edit = null)
+    {
+        string folder = NewFolder();
+        Directory.CreateDirectory(folder);
+        foreach (string file in new[] { "ads.json", "items.json", "blank.png" }) File.Copy(Path.Combine(AppContext.BaseDirectory, file), Path.Combine(folder, file));
+        var ads = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "ads.json")));
+        edit?.Invoke((System.Text.Json.Nodes.JsonObject)ads["68680001"]["target"]);
+        File.WriteAllText(Path.Combine(folder, "ads.json"), ads.ToJsonString());
+        return new GameServer(0, folder);
+    }
+
+    public static string Proxy(GameServer server) { return "http://127.0.0.1:" + server.Port; }
 
     public static void Play(int width = 1280, int height = 720)
     {
@@ -66,6 +85,17 @@ static class Game
     {
         foreach (GameObject o in Engine.Objects) if (o.name == name && o.activeInHierarchy) return o;
         return null;
+    }
+
+    /// <summary>What the game prints while run runs.</summary>
+    public static string Output(Action run)
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 
     public static T Component<T>() where T : class

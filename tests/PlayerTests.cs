@@ -26,13 +26,11 @@ public class PlayerTests
         return output;
     }
 
-    static string NewFolder() { return Path.Combine(Path.GetTempPath(), "tile-tests", Guid.NewGuid().ToString()); }
-
     [Fact]
     public void LoadsTheThemesFromTheServerThenShowsTheStartScreen()
     {
         var server = new GameServer(0);
-        string folder = NewFolder();
+        string folder = Game.NewFolder();
         string output = Run("http://127.0.0.1:" + server.Port, "wait 1\nlook\n", folder);
         server.Stop();
         foreach (string name in new[] { "icon_5", "icon_6", "icon_7", "icon_8", "bgitem_5_0", "bgitem_5_1" })
@@ -44,7 +42,7 @@ public class PlayerTests
     [Fact]
     public void WithoutTheServerTheStartScreenLoadsAllTheSame()
     {
-        string folder = NewFolder();
+        string folder = Game.NewFolder();
         string output = Run(Game.Offline, "wait 1\nlook\n", folder);
         Assert.False(File.Exists(Path.Combine(folder, "icon_5")));
         Assert.Contains("\nSG at ", output);

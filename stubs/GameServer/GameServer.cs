@@ -1,6 +1,6 @@
 // Stand-in for the game server. Listens on 127.0.0.1 and is reached as the game's HTTP proxy, so the game's
-// own URLs stay as they are; it answers by path from the data files beside it (ads.json, items.json,
-// blank.png) and keeps the submitted scores in memory while it runs.
+// own URLs stay as they are; it answers by path from the data files beside it, or in the folder given as its
+// second argument (ads.json, items.json, blank.png), and keeps the submitted scores in memory while it runs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -18,13 +18,14 @@ public class GameServer
 {
     readonly TcpListener listener;
     readonly Dictionary<string, (string name, int score)> scores = new Dictionary<string, (string, int)>();
-    static readonly string dir = AppContext.BaseDirectory;
+    readonly string dir;
 
     public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
-    /// <summary>Starts listening; port 0 takes a free one.</summary>
-    public GameServer(int port)
+    /// <summary>Starts listening; port 0 takes a free one. The data files are read from dataFolder, or from beside the program.</summary>
+    public GameServer(int port, string dataFolder = null)
     {
+        dir = dataFolder ?? AppContext.BaseDirectory;
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Task.Run(Accept);
@@ -34,7 +35,7 @@ public class GameServer
 
     static void Main(string[] args)
     {
-        var server = new GameServer(args.Length > 0 ? int.Parse(args[0]) : 0);
+        var server = new GameServer(args.Length > 0 ? int.Parse(args[0]) : 0, args.Length > 1 ? args[1] : null);
         Console.WriteLine("Game server stand-in on 127.0.0.1:" + server.Port);
         Thread.Sleep(Timeout.Infinite);
     }
