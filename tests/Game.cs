@@ -35,14 +35,14 @@ static class Game
 
     public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "tile-tests", Guid.NewGuid().ToString()); }
 
-    /// <summary>A server stand-in whose ad settings of the game's target are changed by edit.</summary>
+    /// <summary>A server stand-in whose ad settings of the game's target ("target" and "app") are changed by edit.</summary>
     public static GameServer Server(Action<System.Text.Json.Nodes.JsonObject> edit = null)
     {
         string folder = NewFolder();
         Directory.CreateDirectory(folder);
         foreach (string file in new[] { "ads.json", "items.json", "blank.png" }) File.Copy(Path.Combine(AppContext.BaseDirectory, file), Path.Combine(folder, file));
         var ads = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "ads.json")));
-        edit?.Invoke((System.Text.Json.Nodes.JsonObject)ads["68680001"]["target"]);
+        edit?.Invoke((System.Text.Json.Nodes.JsonObject)ads["68680001"]);
         File.WriteAllText(Path.Combine(folder, "ads.json"), ads.ToJsonString());
         return new GameServer(0, folder);
     }

@@ -174,7 +174,7 @@ public class StartTests
     [Fact]
     public void StoreStatusWaitHidesTheShopAndForcesTheme2OtherwiseTheFirstLaunchSetsTheme3Once()
     {
-        GameServer server = Game.Server(target => target["tStoreStatus"] = "Wait");
+        GameServer server = Game.Server(ad => ad["target"]["tStoreStatus"] = "Wait");
         Game.Start(Game.Proxy(server));
         server.Stop();
         Assert.Null(Game.Find(ButtonSceneStart.b_Shop));
