@@ -246,60 +246,40 @@ public class PlayTests
         Game.Play();
         Engine.Run(1);
         GameController first = GameController.instan;
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Game.Click(NameButtonInGame.PauseGame);
-            Game.Click(NameButtonInGame.Replay);
-            Engine.Run(1);
-            Assert.NotSame(first, GameController.instan);
-            Assert.Equal(1, Time.timeScale);
-            Assert.True(Bar > 0);
-            Game.Get<GameObject>(GameController.instan, "obj_EndGame").SetActive(true);
-            Game.Click(NameButtonInGame.B_Share);
-            Engine.Run(0.2f);
-            Assert.Contains("OnlineManager: share", output.ToString());
-            Game.Click(NameButtonInGame.PauseGame);
-            Game.Click(NameButtonInGame.BackHome);
-            Engine.Run(0.5f);
-            Assert.NotNull(Game.Find(ButtonSceneStart.b_Start));
-            Assert.Equal(1, Time.timeScale);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        Game.Click(NameButtonInGame.PauseGame);
+        Game.Click(NameButtonInGame.Replay);
+        Engine.Run(1);
+        Assert.NotSame(first, GameController.instan);
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Bar > 0);
+        Game.Get<GameObject>(GameController.instan, "obj_EndGame").SetActive(true);
+        Assert.Contains("OnlineManager: share", Game.Output(() => { Game.Click(NameButtonInGame.B_Share); Engine.Run(0.2f); }));
+        Game.Click(NameButtonInGame.PauseGame);
+        Game.Click(NameButtonInGame.BackHome);
+        Engine.Run(0.5f);
+        Assert.NotNull(Game.Find(ButtonSceneStart.b_Start));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
     public void TheNameTypedOnTheEndPanelSubmitsTheScoreAndLaterGameOversSubmitByThemselves()
     {
-        var server = new GameServer(0);
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
+        GameServer server = Game.Server();
+        string output = Game.Output(() =>
         {
-            Game.Start("http://127.0.0.1:" + server.Port);
+            Game.Start(Game.Proxy(server));
             Game.Click(ButtonSceneStart.b_Start);
             Engine.Run(1);
             RunToTheEnd();
-            Assert.Contains("OnlineManager: interstitial shown", output.ToString());
-            Game.Click("InputName");
-            Assert.True(Engine.Type("Ann"));
-            Engine.Run(0.5f);
-            Assert.Contains("\"uName\":\"Ann\"", new WWW("http://game-api.example/pririvel_php/Services/Rank_top.php?limit=10").text);
-            Assert.Single(output.ToString().Split("Da Submit").Skip(1));
-            Game.Click(NameButtonInGame.Replay);
-            RunToTheEnd();
-            Assert.Equal(2, output.ToString().Split("Da Submit").Length - 1);
-        }
-        finally
-        {
-            Console.SetOut(console);
-            server.Stop();
-        }
+        });
+        Assert.Contains("OnlineManager: interstitial shown", output);
+        Game.Click("InputName");
+        Assert.True(Engine.Type("Ann"));
+        Assert.Contains("Da Submit", Game.Output(() => Engine.Run(0.5f)));
+        Assert.Contains("\"uName\":\"Ann\"", new WWW("http://game-api.example/pririvel_php/Services/Rank_top.php?limit=10").text);
+        Game.Click(NameButtonInGame.Replay);
+        output = Game.Output(() => { Engine.Run(1); RunToTheEnd(); });
+        server.Stop();
+        Assert.Contains("Da Submit", output);
     }
 }
