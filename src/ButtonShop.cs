@@ -13,7 +13,11 @@ public class ButtonShop : MonoBehaviour {
 	private TextMeshPro tex_ItemRefresh, tex_ItemFind;
 	[SerializeField]
 	private string nameButtonClose = "B_CloseShop", nameButtonBuy = "B_Buy";
+	[SerializeField]
+	private float epsilon = 0.1f;
 	private RaycastHit hit;
+	private Vector3 posNone = new Vector3 (-10000, -10000, -10000);
+	private Vector3 posMouseDown = new Vector3 (-10000, -10000, -10000);
 	void Awake(){
 		if (instan == null) {
 			instan = this;
@@ -21,8 +25,8 @@ public class ButtonShop : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Puts the tick on the page of the chosen theme and hides the buy button of every theme
-	/// already downloaded.
+	/// Puts the tick on the page of the chosen theme, hides the buy button of every theme already
+	/// downloaded and shows the downloaded icon of every theme from 4 up.
 	/// </summary>
 	public void SetPosTickV(){
 		for (int i = 0; i < tra_Pages.childCount; i++) {
@@ -30,6 +34,10 @@ public class ButtonShop : MonoBehaviour {
 			int themes = int.Parse (page.GetChild (0).gameObject.name);
 			if (themes >= 4 && IsThemesOnDisk (themes)) {
 				page.GetChild (1).gameObject.SetActive (false);
+			}
+			Sprite icon = themes >= 4 ? LoadSprites.instan.GetSpriteByName ("icon_" + (themes + 1)) : null;
+			if (icon != null) {
+				page.GetChild (0).GetComponent<SpriteRenderer> ().sprite = icon;
 			}
 			if (themes == SaveGame.GetThemes ()) {
 				tra_Tick.SetParent (page);
@@ -44,10 +52,18 @@ public class ButtonShop : MonoBehaviour {
 
 	void Update(){
 		GetComponent<DisplayMoneyShop> ().DisplayTextMoney (false);
-		if (!Input.GetMouseButtonDown (0) || PopupController.instan.isPopup) {
+		// A click is a press and a release less than epsilon apart, as in ScrollViewNormal, so a
+		// swipe through the pages only scrolls.
+		Vector3 mouseWorldPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+		if (Input.GetMouseButtonDown (0)) {
+			posMouseDown = PopupController.instan.isPopup ? posNone : mouseWorldPosition;
+		}
+		if (!Input.GetMouseButtonUp (0)) {
 			return;
 		}
-		if (!Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit)) {
+		bool isClick = Vector2.Distance (posMouseDown, mouseWorldPosition) < epsilon;
+		posMouseDown = posNone;
+		if (!isClick || !Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit)) {
 			return;
 		}
 		GameObject obj = hit.collider.gameObject;

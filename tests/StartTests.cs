@@ -11,6 +11,17 @@ public class StartTests
     static Sprite SoundSprite { get { return Game.Find(ButtonSceneStart.b_Sound).GetComponent<SpriteRenderer>().sprite; } }
     static float X(string name) { return Game.Find(name).transform.position.x; }
 
+    /// <summary>Starts with the server stand-in and the given money and opens the theme shop.</summary>
+    static GameServer OpenShop(int money)
+    {
+        GameServer server = Game.Server();
+        Game.Start(Game.Proxy(server));
+        SaveGame.AddMoneyInGame(money);
+        Game.Click(ButtonSceneStart.b_Shop);
+        Engine.Run(0.5f);
+        return server;
+    }
+
     [Fact]
     public void StartButtonLoadsThePlayScene()
     {
@@ -111,11 +122,7 @@ public class StartTests
     [Fact]
     public void ShopChoosesBuysAndDownloadsThemesForTheNextGame()
     {
-        GameServer server = Game.Server();
-        Game.Start(Game.Proxy(server));
-        SaveGame.AddMoneyInGame(10);
-        Game.Click(ButtonSceneStart.b_Shop);
-        Engine.Run(0.5f);
+        GameServer server = OpenShop(10);
         Assert.Equal("($) 10", Game.Text("ShopMoney"));
         Assert.NotNull(Game.Find("7"));
         Transform tick = Game.Find("Tick").transform;
@@ -145,6 +152,37 @@ public class StartTests
         Engine.Run(1);
         server.Stop();
         Assert.Equal(12, GameController.instan.typeEnemyMax);
+    }
+
+    [Fact]
+    public void ASwipeThatStartsOnAPageOrABuyButtonOnlyScrolls()
+    {
+        GameServer server = OpenShop(200);
+        for (int i = 0; i < 2; i++)
+        {
+            Engine.Drag(640, 382, 100, 382);
+            Engine.Run(2);
+        }
+        Vector3 buy = Camera.main.WorldToScreenPoint(Game.Find("B_Buy").transform.position);
+        Engine.Drag(buy.x, buy.y, buy.x - 300, buy.y);
+        Engine.Run(2);
+        server.Stop();
+        Assert.Equal(3, SaveGame.GetThemes());
+        Assert.Equal("3", Game.Find("Tick").transform.parent.GetChild(0).gameObject.name);
+        Assert.Equal(200, SaveGame.GetMoneyInGame());
+        Assert.False(PopupController.instan.isPopup);
+    }
+
+    [Fact]
+    public void ThePagesOfTheServersThemesShowTheDownloadedIcons()
+    {
+        OpenShop(0).Stop();
+        foreach (string page in new[] { "4", "5", "6", "7" })
+            Assert.Equal(100, Game.Find(page).GetComponent<SpriteRenderer>().sprite.rect.width);
+        Game.Start();
+        Game.Click(ButtonSceneStart.b_Shop);
+        Engine.Run(0.5f);
+        Assert.Null(Game.Find("4").GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]
