@@ -241,7 +241,27 @@ public class PlayTests
     }
 
     [Fact]
-    public void ReplayStartsAFreshGameBackHomeLoadsTheStartScreenShareShares()
+    public void TheEndPanelCoversTheBoardAndTheTopButtonsButItsShareShares()
+    {
+        Game.Play();
+        RunToTheEnd();
+        int score = GameController.instan.GetScoreCurrent(), tiles = Game.Board.transform.childCount;
+        int[] items = { SaveGame.GetNumberItemRefesh(), SaveGame.GetNumberItemFind() };
+        Hint.ToList().ForEach(Game.Click);
+        foreach (string name in new[] { NameButtonInGame.PauseGame, NameButtonInGame.ChangePositionMap, NameButtonInGame.FindPikachuCanEat, NameButtonInGame.ShopItem })
+            Game.Click(name);
+        Engine.Run(0.5f);
+        Assert.Equal(tiles, Game.Board.transform.childCount);
+        Assert.Equal(score, GameController.instan.GetScoreCurrent());
+        Assert.Equal("" + score, Game.Text("ScoreEndGame"));
+        Assert.Equal(items, new[] { SaveGame.GetNumberItemRefesh(), SaveGame.GetNumberItemFind() });
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Game.Find("ItemShop"));
+        Assert.Contains("OnlineManager: share", Game.Output(() => { Game.Click(NameButtonInGame.B_Share); Engine.Run(0.2f); }));
+    }
+
+    [Fact]
+    public void ReplayStartsAFreshGameBackHomeLoadsTheStartScreen()
     {
         Game.Play();
         Engine.Run(1);
@@ -252,8 +272,6 @@ public class PlayTests
         Assert.NotSame(first, GameController.instan);
         Assert.Equal(1, Time.timeScale);
         Assert.True(Bar > 0);
-        Game.Get<GameObject>(GameController.instan, "obj_EndGame").SetActive(true);
-        Assert.Contains("OnlineManager: share", Game.Output(() => { Game.Click(NameButtonInGame.B_Share); Engine.Run(0.2f); }));
         Game.Click(NameButtonInGame.PauseGame);
         Game.Click(NameButtonInGame.BackHome);
         Engine.Run(0.5f);
