@@ -23,6 +23,13 @@ public class PlayTests
         Engine.Run(0.5f);
     }
 
+    /// <summary>A button of the end panel stands over the tile, so a click there is that button's.</summary>
+    static bool UnderAPanelButton(GameObject tile)
+    {
+        Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(tile.transform.position)), out RaycastHit hit);
+        return hit.collider.transform.parent.gameObject.name == "EndGame" && hit.collider.gameObject.name != "EndGameBackground";
+    }
+
     static void Match()
     {
         while (!ButtonGame.isClickButton) Engine.Frame();
@@ -243,8 +250,11 @@ public class PlayTests
     [Fact]
     public void TheEndPanelCoversTheBoardAndTheTopButtonsButItsShareShares()
     {
-        Game.Play();
-        RunToTheEnd();
+        do
+        {
+            Game.Play();
+            RunToTheEnd();
+        } while (Hint.Any(UnderAPanelButton));
         int score = GameController.instan.GetScoreCurrent(), tiles = Game.Board.transform.childCount;
         int[] items = { SaveGame.GetNumberItemRefesh(), SaveGame.GetNumberItemFind() };
         Hint.ToList().ForEach(Game.Click);
