@@ -22,8 +22,16 @@ public class AdTests
     public void StartRequestsTheTargetsUnitsOrTheAppsWhenTheTargetsAreEmpty(string key, string value, string line)
     {
         Assert.Contains(line, Start(ad => ad["target"][key] = value));
-        Assert.Contains("banner shown", Game.Output(AdController.instan.ShowBanner));
         Assert.Contains("banner hidden", Game.Output(() => { Game.Click(ButtonSceneStart.b_Start); Engine.Run(0.5f); }));
+    }
+
+    [Fact]
+    public void OnlineTheStartScreenShowsTheBannerWithTheShopButtonAboveItOfflineNeither()
+    {
+        Assert.Contains("OnlineManager: banner shown ca-app-pub-app/banner", Start());
+        Assert.True(Game.Find("PosWhenOnBanner").transform.position == Game.Find("ButtonChangePos").transform.position);
+        Assert.DoesNotContain("banner shown", Game.Output(() => Game.Start()));
+        Assert.True(Game.Find("PosWhenOffBanner").transform.position == Game.Find("ButtonChangePos").transform.position);
     }
 
     [Fact]

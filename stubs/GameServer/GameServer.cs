@@ -1,6 +1,7 @@
 // Stand-in for the game server. Listens on 127.0.0.1 and is reached as the game's HTTP proxy, so the game's
 // own URLs stay as they are; it answers by path from the data files beside it, or in the folder given as its
 // second argument (ads.json, items.json, blank.png), and keeps the submitted scores in memory while it runs.
+// A site's root (/) answers 200, as a reachable site would, so the game's connection check passes.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -75,6 +76,8 @@ public class GameServer
         if (path.EndsWith(".png")) return (200, "image/png", File.ReadAllBytes(Path.Combine(dir, "blank.png")));
         switch (path)
         {
+            case "/":
+                return (200, "text/plain", Encoding.ASCII.GetBytes("ok"));
             case "/pririvel_php/Services/Target_getInfo.php":
                 using (JsonDocument ads = JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "ads.json"))))
                 {

@@ -1,6 +1,6 @@
 // Stand-in for Unity's services: Resources (PNG files under <dataPath>/Resources), PlayerPrefs (a file under
-// persistentDataPath, written on every Set), WWW (a real HTTP GET that honours http_proxy), SystemInfo and
-// the on-screen keyboard (typed into by the player).
+// persistentDataPath, written on every Set), WWW (a real HTTP GET that honours http_proxy, https included),
+// SystemInfo and the on-screen keyboard (typed into by the player).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,7 +70,13 @@ namespace UnityEngine
         {
             string proxy = Environment.GetEnvironmentVariable("http_proxy");
             var handler = new HttpClientHandler();
-            if (!string.IsNullOrEmpty(proxy) && url.StartsWith("http:")) handler.Proxy = new WebProxy(proxy);
+            // With a proxy set, every request goes through it as plain http, https ones included: the
+            // server stand-in does no TLS.
+            if (!string.IsNullOrEmpty(proxy))
+            {
+                handler.Proxy = new WebProxy(proxy);
+                if (url.StartsWith("https:")) url = "http:" + url.Substring(6);
+            }
             else handler.UseProxy = false;
             try
             {
