@@ -16,8 +16,8 @@ public class ButtonShop : MonoBehaviour {
 	[SerializeField]
 	private float epsilon = 0.1f;
 	private RaycastHit hit;
-	private Vector3 posNone = new Vector3 (-10000, -10000, -10000);
-	private Vector3 posMouseDown = new Vector3 (-10000, -10000, -10000);
+	private static readonly Vector3 posNone = new Vector3 (-10000, -10000, -10000);
+	private Vector3 posMouseDown = posNone;
 	void Awake(){
 		if (instan == null) {
 			instan = this;
