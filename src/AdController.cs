@@ -22,6 +22,8 @@ public class AdController : MonoBehaviour {
 	void Awake(){
 		if (instan == null) {
 			instan = this;
+		} else {
+			Destroy (this.gameObject);
 		}
 		DontDestroyOnLoad (this.gameObject);
 	}
@@ -56,18 +58,18 @@ public class AdController : MonoBehaviour {
 						googleAdmobScript.RequestInterstitial (jsonAd.appAdmobInter);
 					}
 				}
-				if (jsonAd.tVideoNetwork == TypeAdStr.adColony) {
-					if (jsonAd.tAdColonoZone != string.Empty) {
-						adColonyZoneID = jsonAd.tAdColonoZone;
-						adColonyAppID = jsonAd.tAdColonyID;
-					} else {
-						adColonyZoneID = jsonAd.appColonyZoneId;
-						adColonyAppID = jsonAd.appAdColonyID;
-					
-					}
-					print ("AppId: " + adColonyAppID);
-					print ("ZoneID: " + adColonyZoneID);
+			}
+			if (jsonAd.tVideoNetwork == TypeAdStr.adColony) {
+				if (jsonAd.tAdColonoZone != string.Empty) {
+					adColonyZoneID = jsonAd.tAdColonoZone;
+					adColonyAppID = jsonAd.tAdColonyID;
+				} else {
+					adColonyZoneID = jsonAd.appColonyZoneId;
+					adColonyAppID = jsonAd.appAdColonyID;
+				
 				}
+				print ("AppId: " + adColonyAppID);
+				print ("ZoneID: " + adColonyZoneID);
 			}
 		}
 	}

@@ -42,11 +42,13 @@ public class ButtonGame : MonoBehaviour
             // Every camera is tried, so a click that hits in two cameras is handled twice in the
             // same frame.
             Camera[] cameras = Camera.allCameras;
+            bool isHit = false;
             foreach (var camera in cameras)
             {
                 Ray ray = camera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit))
                 {
+                    isHit = true;
                     string nameObjClick = hit.collider.gameObject.name;
                     GameObject objClick = hit.collider.gameObject;
                     // Runs on any hit, before the name is checked, so any click restores the
@@ -139,8 +141,9 @@ public class ButtonGame : MonoBehaviour
                     }
                     #endregion
                 }
-                else
+                else if (!isHit && camera == cameras[cameras.Length - 1])
                 {
+                    // Only a click that no camera's ray hits drops the selection.
                     ClearLisObj(lis_ObjClick);
                 }
             }

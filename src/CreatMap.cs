@@ -491,7 +491,7 @@ public class CreatMap : MonoBehaviour {
 
         // Runs are even, so any overflow beyond numObj is removed two at a time from the front to
         // keep types paired.
-        if (lis_PikachuRandom.Count > numObj)
+        while (lis_PikachuRandom.Count > numObj)
         {
             lis_PikachuRandom.RemoveAt(0);
             lis_PikachuRandom.RemoveAt(0);

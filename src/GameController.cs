@@ -284,7 +284,7 @@ public class GameController : MonoBehaviour
         float xThaydoi = 0.25f;
         // Moves the combo label right by 0.25 each time the score gains a digit, at 10, 100 and
         // 1000. Each step is taken only once because indexPos gates it.
-        if (score >= 1000 && indexPos == 3)
+        if (score >= 1000 && indexPos == 2)
         {
             tex_Combo1.gameObject.transform.position = new Vector3(v3_poscombo.x + xThaydoi, v3_poscombo.y, v3_poscombo.z);
             indexPos = 4;

@@ -6,6 +6,8 @@ public class GetAudioClip : MonoBehaviour {
 	void Awake(){
 		if (instan == null) {
 			instan = this;
+		} else {
+			Destroy (this.gameObject);
 		}
 		DontDestroyOnLoad (this.gameObject);
 	}

@@ -35,7 +35,7 @@ public class JsonAds : MonoBehaviour {
 		jsonAd.tAdmobBanner = jsonvale ["target"]["tAdmobBanner"].ToString ();
 		jsonAd.tAdmobInter = jsonvale ["target"]["tAdmobInter"].ToString ();
 		jsonAd.tBannerNetwork = jsonvale ["target"]["tBannerNetwork"].ToString ();
-		jsonAd.tInterNetwork = jsonvale ["target"]["tBannerNetwork"].ToString ();
+		jsonAd.tInterNetwork = jsonvale ["target"]["tInterNetwork"].ToString ();
 		jsonAd.tVideoNetwork = jsonvale ["target"]["tVideoNetwork"].ToString ();
 		jsonAd.timeShowInterStart = jsonvale ["target"]["tInterStart"].ToString ();
 		jsonAd.timeShowInterLoop = jsonvale ["target"]["tInterOffset"].ToString ();

@@ -23,6 +23,8 @@ public class JsonThemesItem : MonoBehaviour {
 	void Awake(){
 		if (instan == null) {
 			instan = this;
+		} else {
+			Destroy (this.gameObject);
 		}
 		DontDestroyOnLoad (this.gameObject);
 		StartThemesItems ();

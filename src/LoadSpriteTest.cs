@@ -26,7 +26,7 @@ public class LoadSpriteTest : MonoBehaviour
     {
         WWW imageURLWWW = new WWW(url);
         yield return imageURLWWW;
-        if ( imageURLWWW.isDone ) {
+        if ( imageURLWWW.isDone && imageURLWWW.error == null ) {
             Texture2D texture = imageURLWWW.texture;
             // The download is re-encoded as PNG, written as Item{i}.png, and read back from disk
             // for the sprite.

@@ -76,7 +76,7 @@ public class LoadSprites : MonoBehaviour {
 		}
 		WWW imageURLWWW = new WWW(url);
 		yield return imageURLWWW;
-		if(imageURLWWW.isDone) {
+		if(imageURLWWW.isDone && imageURLWWW.error == null) {
 			Texture2D texture = imageURLWWW.texture;
 			byte[] bytes = texture.EncodeToPNG ();
 			string path = PathForFile (name);

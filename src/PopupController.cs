@@ -15,6 +15,8 @@ public class PopupController : MonoBehaviour {
 	void Awake(){
 		if (instan == null) {
 			instan = this;
+		} else {
+			Destroy (this.gameObject);
 		}
 		DontDestroyOnLoad (this.gameObject);
 	}

@@ -70,7 +70,7 @@ public class ScrollViewNormal : MonoBehaviour {
 
     void Update()
     {
-        if (!parentLisObj.gameObject.activeInHierarchy)
+        if (!parentLisObj.gameObject.activeInHierarchy || lisObjItem.Count == 0)
             return;
         Vector3 mouseWorldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition); Ray ray = camera.ScreenPointToRay(Input.mousePosition);
         Physics.Raycast(ray, out hit);

@@ -7,6 +7,8 @@ public class SoundController : MonoBehaviour {
 	void Awake(){
 		if (instan == null) {
 			instan = this;
+		} else {
+			Destroy (this.gameObject);
 		}
 		DontDestroyOnLoad (this.gameObject);
 		audioSource.mute = PlayerPrefs.GetInt ("SoundOff", 0) == 1;

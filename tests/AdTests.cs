@@ -44,6 +44,17 @@ public class AdTests
         Assert.NotNull(Game.Find(ButtonSceneStart.b_Start));
     }
 
+    [Fact]
+    public void TheInterstitialFollowsItsOwnNetworkAndTheVideoZoneIsSetWithInterstitialsOff()
+    {
+        string output = Start(ad => ad["target"]["tBannerNetwork"] = "none");
+        Assert.DoesNotContain("banner loaded", output);
+        Assert.Contains("interstitial loaded ca-app-pub-target/inter", output);
+        Assert.Contains("ZoneID: vz-target", Start(ad => ad["target"]["tShowInter"] = "0"));
+        Engine.Run(30);
+        Assert.Contains("AdColony: video shown in zone vz-target", Game.Output(AdController.instan.ShowVideo));
+    }
+
     [Theory]
     [InlineData("1.0", "Wait", true)]
     [InlineData("2.0", "Wait", false)]

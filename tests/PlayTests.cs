@@ -59,6 +59,8 @@ public class PlayTests
         Engine.Run(2.5f);
         int score = GameController.instan.GetScoreCurrent(), tiles = Game.Board.transform.childCount;
         List<GameObject> pair = Hint.ToList();
+        // A second camera whose ray misses the board must not drop the pick.
+        new GameObject("Camera2").AddComponent<Camera>().transform.position = new Vector3(100, 100, -10);
         Match();
         Assert.Equal(tiles - 2, Game.Board.transform.childCount);
         Assert.All(pair, t => Assert.Equal(UIGame.instan.obj_ParentPikachuOff.transform, t.transform.parent));

@@ -155,6 +155,17 @@ public class StartTests
     }
 
     [Fact]
+    public void AThemeWhoseDownloadFailsWritesNoFileAndCannotBeChosen()
+    {
+        OpenShop(200).Stop();
+        Game.Click(Game.Find("4").transform.parent.GetChild(1).gameObject);
+        Engine.Run(3);
+        Assert.False(File.Exists(Path.Combine(Application.dataPath, "..", "item_5_0")));
+        Game.Click("4");
+        Assert.Equal(3, SaveGame.GetThemes());
+    }
+
+    [Fact]
     public void ASwipeThatStartsOnAPageOrABuyButtonOnlyScrolls()
     {
         GameServer server = OpenShop(200);
