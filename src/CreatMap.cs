@@ -496,21 +496,6 @@ public class CreatMap : MonoBehaviour {
             lis_PikachuRandom.RemoveAt(0);
             lis_PikachuRandom.RemoveAt(0);
         }
-        if (lis_PikachuRandom.Count > numObj)
-        {
-            lis_PikachuRandom.RemoveAt(0);
-            lis_PikachuRandom.RemoveAt(0);
-        }
-        if (lis_PikachuRandom.Count > numObj)
-        {
-            lis_PikachuRandom.RemoveAt(0);
-            lis_PikachuRandom.RemoveAt(0);
-        }
-        if (lis_PikachuRandom.Count > numObj)
-        {
-            lis_PikachuRandom.RemoveAt(0);
-            lis_PikachuRandom.RemoveAt(0);
-        }
 
         print("Lis.length: " + lis_PikachuRandom.Count);
         // Takes one pair out of the list and places it at two cells on the same inner edge line,

@@ -64,16 +64,15 @@ public class CreatMapTests
     public void NewMapGivesEveryKindAnEvenCountAndAddsAColumnForAnOddOne()
     {
         Game.Play();
-        GameObject board = CreatMap.instan.CreatNewMap1(7, 7, 36);
-        var names = Enumerable.Range(0, board.transform.childCount).Select(i => board.transform.GetChild(i).gameObject.name).ToList();
+        List<string> Names(GameObject board) => Enumerable.Range(0, board.transform.childCount).Select(i => board.transform.GetChild(i).gameObject.name).ToList();
+        List<string> names = Names(CreatMap.instan.CreatNewMap1(7, 7, 36));
         Assert.Equal(5 * 6, names.Count);
         Assert.All(names.GroupBy(n => n), g => Assert.Equal(0, g.Count() % 2));
         Assert.All(names, n => Assert.InRange(int.Parse(n), 1, 35));
         // Few kinds give long runs, whose overflow past the board is more than four pairs.
         for (int k = 0; k < 20; k++)
         {
-            board = CreatMap.instan.CreatNewMap1(9, 9, 3);
-            names = Enumerable.Range(0, board.transform.childCount).Select(i => board.transform.GetChild(i).gameObject.name).ToList();
+            names = Names(CreatMap.instan.CreatNewMap1(9, 9, 3));
             Assert.All(names.GroupBy(n => n), g => Assert.Equal(0, g.Count() % 2));
         }
     }
