@@ -31,7 +31,7 @@ public class AdController : MonoBehaviour {
 	public void StartLoadAd(JsonAd jsonAd){
 		print ("Status: " + jsonAd.tStoreStatus);
 		if (jsonAd.tVersion == Application.version) {
-			if (jsonAd.tStoreStatus.ToString ().Equals ("Wait")) {
+			if (jsonAd.tStoreStatus.Equals ("Wait")) {
 				isOffShop = true;
 			} else {
 				isOffShop = false;

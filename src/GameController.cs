@@ -135,7 +135,7 @@ public class GameController : MonoBehaviour
     {
         // Picks the board size from the aspect ratio: 4:3 gets 9 rows, 3:2 gets 8, and 16:9 raises
         // the column cap to 16. Other ratios keep 7 rows and a cap of 14.
-        float widthCamera = (float)Screen.width / (float)Screen.height;
+        float widthCamera = (float)Screen.width / Screen.height;
         if (Mathf.Abs(widthCamera - 1.3333334f) < SpecialParameters.epsilon)
         {
             rowMap1 = 9;
@@ -181,11 +181,11 @@ public class GameController : MonoBehaviour
     }
     public float getWidthMap()
     {
-        return (float)UIGame.instan.width + SpecialParameters.epsilon;
+        return UIGame.instan.width + SpecialParameters.epsilon;
     }
     public float getHeighMap()
     {
-        return (float)UIGame.instan.height + SpecialParameters.epsilon;
+        return UIGame.instan.height + SpecialParameters.epsilon;
     }
     #region Method for CreatMa
     /// <summary>

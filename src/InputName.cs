@@ -64,7 +64,7 @@ public class InputName : MonoBehaviour
         // The name is URL-escaped, and a null name is sent as empty. The device id identifies the
         // player on the ranking.
         string url = "http://scores.example/game_php/Services/Rank_postion.php?timeStamp=13789409" +
-            "&uOS=Android&pId=" + jsonAd.pId + "&tId=" + jsonAd.tId + "&uName=" + WWW.EscapeURL(name ?? "") + "&uScore=" + score + "&uId=" + SystemInfo.deviceUniqueIdentifier.ToString() +
+            "&uOS=Android&pId=" + jsonAd.pId + "&tId=" + jsonAd.tId + "&uName=" + WWW.EscapeURL(name ?? "") + "&uScore=" + score + "&uId=" + SystemInfo.deviceUniqueIdentifier +
                     "&uAvatar=123&uFacebookId=123456";
         print("Url: " + url);
         WWW www = new WWW(url);

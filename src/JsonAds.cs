@@ -40,7 +40,7 @@ public class JsonAds : MonoBehaviour {
 		jsonAd.timeShowInterStart = jsonvale ["target"]["tInterStart"].ToString ();
 		jsonAd.timeShowInterLoop = jsonvale ["target"]["tInterOffset"].ToString ();
 
-		jsonAd.appAdColonyID = jsonvale ["app"]["adcolonyId"].ToString (); ;
+		jsonAd.appAdColonyID = jsonvale ["app"]["adcolonyId"].ToString ();
 		jsonAd.appAdmobBanner = jsonvale ["app"]["admobBanner"].ToString ();
 		jsonAd.appAdmobInter = jsonvale ["app"]["admobInter"].ToString ();
 		jsonAd.appColonyZoneId = jsonvale ["app"]["adcolonyZoneId"].ToString ();

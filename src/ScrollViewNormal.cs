@@ -97,20 +97,20 @@ public class ScrollViewNormal : MonoBehaviour {
             // dragging back inward moves the list.
             if (lisObjItem[0].position.x < pointRight.x && lisObjItem[lisObjItem.Count - 1].position.x > pointLeft.x)
             {
-                parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.transform.position.z);
+                parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.position.z);
                 ResetPosTarget();
             }
             else if (lisObjItem[0].position.x >= pointRight.x)
             {
                 if (Input.GetAxisRaw("Mouse X") < 0)
                 {
-                    parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.transform.position.z);
+                    parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.position.z);
                     ResetPosTarget();
                 }
             }
             else if (lisObjItem[lisObjItem.Count - 1].position.x <= pointLeft.x && Input.GetAxisRaw("Mouse X") > 0)
             {
-                parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.transform.position.z);
+                parentLisObj.transform.position = new Vector3(mouseWorldPosition.x - xFloat, parentLisObj.transform.position.y, parentLisObj.transform.position.z);
                 ResetPosTarget();
             }
         }
