@@ -71,7 +71,7 @@ public class CreatMap : MonoBehaviour {
             return null;
         }
 
-        List<Vector3> lis_PosCanMove = new List<Vector3>();
+        List<Vector3> lis_PosCanMove;
 
         Vector3 pos1 = obj1.transform.localPosition;
         Vector3 pos2 = obj2.transform.localPosition;
@@ -138,7 +138,6 @@ public class CreatMap : MonoBehaviour {
         countCheckMap++; // số lần check map
 
         List<GameObject> lis_PikachuChosed = new List<GameObject>();
-        lis_PikachuChosed.Clear();
         // Checks pairs (i, k) with k > i and stops at the first one with a clear path, so a hint
         // always shows the same pair for an unchanged board. Returns null when no move is left.
         for (int i = 0; i < obj_ParentPikachu.transform.childCount - 1; i++)
@@ -192,10 +191,9 @@ public class CreatMap : MonoBehaviour {
 
             /// 1. Tìm vị trí giống nhau tương ngs với lis_PosClone, cập nhật lại nếu sai
             /// 2. Nếu vị trí đó do người dùng tac điạng thì gây ra lỗi -> kiểm tra vị trí nào có thể đùng đc thay thế vào (lấy vị trí )
-            int isFindPosTrueSwap = -100;
             // IndexOf needs an exact Vector3 match; if it fails, a search within epsilon below
             // snaps the tile back to the layout.
-            isFindPosTrueSwap = lis_PosPika.IndexOf(tranLocal.localPosition);
+            int isFindPosTrueSwap = lis_PosPika.IndexOf(tranLocal.localPosition);
             if (isFindPosTrueSwap < 0)
             {
                 print("Vi tri lech: " + tranLocal.localPosition);
@@ -230,7 +228,6 @@ public class CreatMap : MonoBehaviour {
     List<GameObject> lis_ObjPikachuCurrent(GameObject obj_ParentPikachu)
     {
         List<GameObject> lis_ObjPikachuCurrent = new List<GameObject>();
-        lis_ObjPikachuCurrent.Clear();
         for (int i = 0; i < obj_ParentPikachu.transform.childCount; i++)
         {
             lis_ObjPikachuCurrent.Add(obj_ParentPikachu.transform.GetChild(i).gameObject);
@@ -399,7 +396,6 @@ public class CreatMap : MonoBehaviour {
     List<Vector3> Lis_PosCanCheck(GameObject obj_ParentPikachu, Vector3 pos1)
     {
         List<Vector3> lis_Point = new List<Vector3>();
-        lis_Point.Clear();
         GameObject pikachuOff = GameController.instan.parentPikachuOff;
 
         // Keeps every cleared cell that pos1 can reach in a straight line, in reverse child order.
@@ -427,9 +423,7 @@ public class CreatMap : MonoBehaviour {
     /// <returns></returns>
     List<Vector3> CanMoveToObj(List<Vector3> lis_PosCheck, GameObject obj_ParentPikachu, Vector3 pos1, Vector3 pos2)
     {
-        List<Vector3> lis_PosCanMove = new List<Vector3>();
-        lis_PosCanMove.Clear();
-        lis_PosCanMove = null;
+        List<Vector3> lis_PosCanMove = null;
 
         int i = 0;
         // The loop counter moves one past the candidate that succeeded, hence i-- below.
@@ -463,7 +457,6 @@ public class CreatMap : MonoBehaviour {
         //Lưu tất cả các obj random vào list lis_PikachuRandom
         int lenghtObj = numObj / typeEnemyMax;
         List<int> lis_PikachuRandom = new List<int>();
-        lis_PikachuRandom.Clear();
 
         while (lis_PikachuRandom.Count < numObj)
         {

@@ -53,7 +53,6 @@ public class GameController : MonoBehaviour
     }
     private void SetSprite()
     {
-        int themes = SaveGame.GetThemes();
         LoadImage();
     }
     #region Load From Resourse
@@ -228,11 +227,9 @@ public class GameController : MonoBehaviour
     {
         //setLai sprite mac dinh
         if (lis_ObjPiCanEat.Count >= 2) UIButton.instan.ChangSprite(lis_ObjPiCanEat, TypeButton.bg_Pikachu);
-        List<GameObject> lis = new List<GameObject>();
-        lis.Clear();
         lis_ObjPiCanEat.Clear();
         // Returns null when no pair can be matched.
-        lis = CreatMap.instan.CheckMapCanPlay(obj_ParentPikachu, isCreatNewMap);
+        List<GameObject> lis = CreatMap.instan.CheckMapCanPlay(obj_ParentPikachu, isCreatNewMap);
         if (lis != null)
         {
             lis_ObjPiCanEat = lis;
@@ -261,14 +258,12 @@ public class GameController : MonoBehaviour
     //--------------------XU LY LOGIC ---------------------
     public bool CheckLisPosMove(List<Vector3> lis_Point)
     {
-        bool flacCancontinue = false;
         //checkConner bat dau o diem 1 do diem 0 khong chua gi ca
         for (int i = 1; i < lis_Point.Count - 1; i++)
         {
             GameObject obj = CreatMap.instan.FindObjByPos(instan.parentPikachu, lis_Point[i]);
             if (obj != null)
             {
-                flacCancontinue = true;
                 print("ObjPikachuOn: " + obj);
                 return false;
             }

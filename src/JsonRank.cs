@@ -40,7 +40,6 @@ public class JsonRank : MonoBehaviour {
 
 	private void readDataRank (string str_Json){
 		JsonData data = JsonMapper.ToObject (str_Json);
-		rank = null;
 		rank = new Rank ();
 		rank.result = data ["result"].ToString ();
 		rank.time = data ["time"].ToString ();

@@ -47,7 +47,6 @@ public class JsonThemesItem : MonoBehaviour {
 
 	private void ReadDataThemesItems(string str_Json){
 		JsonData data = JsonMapper.ToObject (str_Json);
-		themseItems = null;
 		themseItems = new ThemseItems ();
 		themseItems.lis_ID = new List<string> ();
 		themseItems.lis_Link = new List<string> ();

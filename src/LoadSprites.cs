@@ -64,8 +64,7 @@ public class LoadSprites : MonoBehaviour {
 			char[] splitChars = {','};
 			arr_Url = str_Link.Split (splitChars);
 			for (int i = 0; i < arr_Url.Length; i++) {
-				string url1 = arr_Url [i];
-				yield return StartCoroutine(RealLoadImage (url1, name + "" + i));
+				yield return StartCoroutine(RealLoadImage (arr_Url [i], name + "" + i));
 			}
 		}
 	}
@@ -106,10 +105,7 @@ public class LoadSprites : MonoBehaviour {
 				byte[] bytes = File.ReadAllBytes (path);
 				Texture2D texture = new Texture2D (2, 2);
 				texture.LoadImage (bytes);
-				Sprite sprite1 = null;
-
-				sprite1 = Sprite.Create (texture, new Rect (0f,0f, texture.width,texture.height), new Vector2 (0.5f, 0.5f));
-				return sprite1;
+				return Sprite.Create (texture, new Rect (0f,0f, texture.width,texture.height), new Vector2 (0.5f, 0.5f));
 			}
 		}catch{
 			return null;
