@@ -11,20 +11,20 @@ public class AdColonyVideo : MonoBehaviour
     public bool isDoneVideo;
 
     string zoneId = string.Empty;
-	string zoneIdKey1 = string.Empty;
+	string zoneKey = string.Empty;
     public void StartLoad(string zoneIdKey)
     {
-        zoneIdKey1 = zoneIdKey;
+        zoneKey = zoneIdKey;
         zoneId = ADCAdManager.GetZoneIdByKey(zoneIdKey);
 		ADCAdManager.AddOnAdAvailabilityChangeMethod (new AdColony.AdAvailabilityChangeDelegate (OnAvailabilityChange));
-        UpdateReadyTexture(AdColony.IsVideoAvailable(zoneId));
+        UpdateDoneVideo(AdColony.IsVideoAvailable(zoneId));
 	}
 
     public void ShowVideoAdColony()
     {
-        ADCAdManager.ShowVideoAdByZoneKey(zoneIdKey1, true, false);
+        ADCAdManager.ShowVideoAdByZoneKey(zoneKey, true, false);
     }
-    void UpdateReadyTexture(bool availability)
+    void UpdateDoneVideo(bool availability)
     {
         if (availability)
         {
@@ -40,6 +40,6 @@ public class AdColonyVideo : MonoBehaviour
     void OnAvailabilityChange(bool availability, string zone)
     {
 		// The callback fires for every zone, so events for other zones are ignored.
-		if (zoneId == zone) UpdateReadyTexture (availability);
+		if (zoneId == zone) UpdateDoneVideo (availability);
     }
 }

@@ -32,7 +32,7 @@ public class ButtonGifts : MonoBehaviour {
 				string str_Name = hit.collider.gameObject.name;
 				if (str_Name == "B_Video") {
 					SoundController.instan.PlaySound(TypeOnOffSound.SoundSingle,GetAudioClip.instan.clip_Select);
-					StartCoroutine (Start1 ());
+					StartCoroutine (CheckInterNet ());
 				} else if (str_Name == "B_Share") {
 					SoundController.instan.PlaySound(TypeOnOffSound.SoundSingle,GetAudioClip.instan.clip_Select);
 					if(isShareGift){
@@ -60,7 +60,7 @@ public class ButtonGifts : MonoBehaviour {
 			}
 		}
 	}
-	IEnumerator Start1(){
+	IEnumerator CheckInterNet(){
 		string url = "http://game-api.example/pririvel_php/Services/Rank_top.php?pId=6868&limit=10";
 		WWW www = new WWW (url);
 		yield return www; 

@@ -24,10 +24,10 @@ public class JsonRank : MonoBehaviour {
 	}
 
 	public void StartRank(){
-		StartCoroutine (Start1 ());
+		StartCoroutine (ReadDataFromUrl ());
 	}
 
-	IEnumerator Start1(){
+	IEnumerator ReadDataFromUrl(){
 		string url = "http://game-api.example/pririvel_php/Services/Rank_top.php?pId=6868&limit=10";
 		WWW www = new WWW (url);
 		yield return www; 
